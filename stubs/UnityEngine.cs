@@ -1,6 +1,5 @@
-// Stands in for the Unity engine, which is not rebuilt: only the members the scripts call, and the
-// host's part of running them (objects, the frame loop, input, messages). No physics, renderer or
-// audio device: the cars move only when the host moves them.
+// Stands in for the Unity engine: only the members the scripts call, and the host's part of running
+// them. No physics, renderer or audio device: the cars move only when the host moves them.
 using System.Reflection;
 using Numerics = System.Numerics;
 
@@ -8,7 +7,7 @@ namespace UnityEngine
 {
     public record struct Vector3(float x, float y, float z)
     {
-        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
 
         public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
@@ -30,14 +29,14 @@ namespace UnityEngine
 
     public record struct Color(float r, float g, float b, float a)
     {
-        public static Color green => new Color(0, 1, 0, 1);
-        public static Color red => new Color(1, 0, 0, 1);
+        public static Color green => new(0, 1, 0, 1);
+        public static Color red => new(1, 0, 0, 1);
     }
 
     public static class Time
     {
-        public static float time { get; internal set; }
-        public static float deltaTime { get; internal set; }
+        public static float time;
+        public static float deltaTime;
     }
 
     public static class Input
@@ -61,7 +60,7 @@ namespace UnityEngine
     {
         public string name;
         public string tag = "Untagged";
-        public Transform transform = new Transform();
+        public Transform transform = new();
         internal List<Component> components = new();
 
         public GameObject(string name)
@@ -160,9 +159,11 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
-            List<(float time, Action call)> due = invokes.FindAll(invoke => invoke.time <= Time.time);
-            invokes.RemoveAll(due.Contains);
-            due.ForEach(invoke => invoke.call());
+            foreach ((float time, Action call) invoke in invokes.FindAll(invoke => invoke.time <= Time.time))
+            {
+                invokes.Remove(invoke);
+                invoke.call();
+            }
             foreach (MonoBehaviour script in objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
             {
                 if (script.gameObject.activeSelf)
