@@ -7,6 +7,10 @@ GameObject car = Scenes.Find("Car");
 Input.SetAxis("Vertical", 1);
 Input.SetAxis("Horizontal", 0.5f);
 Scenes.Frames(10);
+Rigidbody body = car.GetComponent<Rigidbody>();
+body.velocity = new Vector3(0, 0, 12);
+Scenes.Frames(1);
+Console.WriteLine("Car going 12 on z is held to " + body.velocity);
 car.SendMessage("OnCollisionEnter", new Collision { gameObject = new GameObject("Wall") { tag = "Wall" } });
 for (int lap = 0; lap < 3; lap++)
 {

@@ -52,7 +52,6 @@ public class Car : MonoBehaviour
                 //Acceleration from Player1
                 torque = torqueFactor * Time.deltaTime * Input.GetAxis("Vertical");
             }
-            // The clamped velocity is a local copy that is never written back to the Rigidbody.
             Vector3 velocity = GetComponent<Rigidbody>().velocity;
             if (velocity.z >= maxSpeed)
             {
@@ -62,6 +61,7 @@ public class Car : MonoBehaviour
             {
                 velocity = new Vector3(velocity.x, velocity.y, -maxSpeed);
             }
+            GetComponent<Rigidbody>().velocity = velocity;
 
             leftFrontCollider.motorTorque = torque;
             leftRearCollider.motorTorque = torque;

@@ -121,4 +121,16 @@ public class JobTests
         camera.OnBackButtonClick();
         Assert.NotNull(Scenes.Find("Main Camera").GetComponent<MenuMainCamera>());
     }
+
+    [Fact]
+    public void SpeedOnZIsClampedToMaxSpeedBothWays()
+    {
+        Rigidbody body = Race(true).GetComponent<Rigidbody>();
+        body.velocity = new Vector3(1, 2, 12);
+        Scenes.Frames(1);
+        Assert.Equal(new Vector3(1, 2, 5), body.velocity);
+        body.velocity = new Vector3(1, 2, -12);
+        Scenes.Frames(1);
+        Assert.Equal(new Vector3(1, 2, -5), body.velocity);
+    }
 }
