@@ -18,7 +18,7 @@ public class JobTests
     public void MenuLoadsEachModeAndCancelQuits()
     {
         Scenes.Start().OnSingePlayerButtonClick();
-        Assert.Null(Scenes.Find("OrangeCar"));
+        Assert.True(Scenes.Find("Car").GetComponent<Driver>().singlePlayer);
         Scenes.Start().OnCoopModeButtonClick();
         Assert.NotNull(Scenes.Find("OrangeCar"));
         bool quit = false;
