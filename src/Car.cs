@@ -46,11 +46,11 @@ public class Car : MonoBehaviour
             if(gameObject.name == "OrangeCar")
             {
                 //Acceleration from Player2
-                torque = torqueFactor * Time.deltaTime * Input.GetAxis("Fire1");
+                torque = torqueFactor * Input.GetAxis("Fire1");
             } else
             {
                 //Acceleration from Player1
-                torque = torqueFactor * Time.deltaTime * Input.GetAxis("Vertical");
+                torque = torqueFactor * Input.GetAxis("Vertical");
             }
             Vector3 velocity = GetComponent<Rigidbody>().velocity;
             if (velocity.z >= maxSpeed)

@@ -53,8 +53,8 @@ public class JobTests
         Input.SetAxis("Fire1", -0.4f);
         Input.SetAxis("Fire2", -1);
         Scenes.Frames(1);
-        AssertDriven(player1, 15000 * 0.5f, 15);
-        AssertDriven(player1.driver.otherCar, 15000 * 0.5f * -0.4f, -30);
+        AssertDriven(player1, 15000, 15);
+        AssertDriven(player1.driver.otherCar, 15000 * -0.4f, -30);
     }
 
     private static void AssertDriven(Car car, float torque, float steer)
