@@ -36,7 +36,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time;
-        public static float deltaTime;
     }
 
     public static class Input
@@ -157,7 +156,6 @@ namespace UnityEngine
 
         public static void Frame(float deltaTime)
         {
-            Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             foreach ((float time, Action call) invoke in invokes.FindAll(invoke => invoke.time <= Time.time))
             {
