@@ -81,7 +81,7 @@ public class Driver : MonoBehaviour
             switch (round)
             {
                 case 1:
-                    timeInfo1.text = string.Format("Runde 1: {0:0.0} sec", Time.time - roundStartTimes[round - 1]); ;
+                    timeInfo1.text = string.Format("Runde 1: {0:0.0} sec", Time.time - roundStartTimes[round - 1]);
                     break;
                 case 2:
                     timeInfo2.text = string.Format("Runde 2: {0:0.0} sec", Time.time - roundStartTimes[round - 1]);
